@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// used to quickly interact with the editor preview of the game states
+public class NewLoadDeleteInteractability : MonoBehaviour
+{
+    public int gameStateNumber;
+    public Button button;
+
+    void Update()
+    {
+        if (gameObject.CompareTag("NewButton"))
+        {
+            // Checked every frame so the slot buttons follow saves and deletes; gameStateNumber
+            // must be a valid index into SaveSystem.gameStates.
+            button.interactable = !SaveSystem.gameStates[gameStateNumber].gameStateInitialized;
+        }
+
+        else if (gameObject.CompareTag("LoadButton") || gameObject.CompareTag("DeleteButton"))
+        {
+            button.interactable = SaveSystem.gameStates[gameStateNumber].gameStateInitialized;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UI_Inventory : MonoBehaviour
+{
+    public int inventorySize = 2;
+
+    /// <summary>
+    /// The list starts empty, so GetSlotByIndex throws until items are added.
+    /// </summary>
+    private List<EnumScript.Item> _slotList = new List<EnumScript.Item>();
+
+    // Start is called before the first frame update
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+    public EnumScript.Item GetSlotByIndex(int index)
+    {
+        // Throws ArgumentOutOfRangeException for an index outside the list.
+        return _slotList[index];
+    }
+}
