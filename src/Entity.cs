@@ -300,7 +300,9 @@ public class Entity : MonoBehaviour
 
     private void PerformAnimation()
     {
-        
+        twoDimensionalAnimationStateController animationController = GetComponent<twoDimensionalAnimationStateController>();
+        animationController.characterMovement = false;
+        animationController.animationRequired = AnimatorParameterMapping.ANIMATE.DIE;
     }
 
     private void Die()

@@ -196,7 +196,7 @@ public class LevelController : MonoBehaviour
     /// </summary>
     IEnumerator IsAttacking()
     {
-        AnimatorParameterMapping.CHARACTER_TYPE type = level.selectedCharacter.type;
+        Entity.EntityType type = level.selectedCharacter.type;
         if (level.selectedCharacter.GetComponent<EntityMovementAnimationController>().attackSlot == AnimatorParameterMapping.ATTACK_SLOTS.SLOT_TWO){
             yield return new WaitForSeconds(1.5f); }
         else{

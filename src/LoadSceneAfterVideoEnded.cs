@@ -17,6 +17,7 @@ public class LoadSceneAfterVideoEnded : MonoBehaviour
 
     private void LoadNextScene(VideoPlayer videoPlayer)
     {
-        SceneManager.LoadScene("MainMenu");
+        // Through the game controller, so that its scene stack holds the menu as the base scene.
+        GameInit.gameController.SwitchSceneSingle("MainMenu");
     }
 }

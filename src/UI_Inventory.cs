@@ -8,7 +8,7 @@ public class UI_Inventory : MonoBehaviour
     /// <summary>
     /// The list starts empty, so GetSlotByIndex throws until items are added.
     /// </summary>
-    private List<EnumScript.Item> _slotList = new List<EnumScript.Item>();
+    private List<Entity.Item> _slotList = new List<Entity.Item>();
 
     // Start is called before the first frame update
     void Start()
@@ -20,7 +20,7 @@ public class UI_Inventory : MonoBehaviour
     {
     }
 
-    public EnumScript.Item GetSlotByIndex(int index)
+    public Entity.Item GetSlotByIndex(int index)
     {
         // Throws ArgumentOutOfRangeException for an index outside the list.
         return _slotList[index];

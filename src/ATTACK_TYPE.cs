@@ -1,0 +1,9 @@
+/// <summary>
+/// Which attack trigger the animation controllers set.
+/// </summary>
+public enum ATTACK_TYPE
+{
+    NORMAL,
+    MEDIUM,
+    SPECIAL
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Stat kinds shown by the HUD bars.
+/// </summary>
+public class EnumScript
+{
+    public enum StatType
+    {
+        health,
+        xp
+    }
+}

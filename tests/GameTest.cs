@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a fresh engine with the example's build scenes and a save folder of its own
+/// under the temp folder.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string saveFolder = Directory.CreateTempSubdirectory("tactics-test").FullName;
+
+    protected GameTest()
+    {
+        Engine.Reset();
+        Engine.SetPersistentDataPath(saveFolder);
+        Scenes.Register();
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(saveFolder, true);
+    }
+
+    /// <summary>The engine's start: GameInit.Main, then one frame that loads the teaser.</summary>
+    protected static void StartGame()
+    {
+        Engine.Start(typeof(GameInit).Assembly);
+        Engine.Frame();
+    }
+}
