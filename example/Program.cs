@@ -15,7 +15,8 @@ public static class Program
 
     public static void Main()
     {
-        Engine.SetPersistentDataPath(Directory.CreateTempSubdirectory("tactics-saves").FullName);
+        string saveFolder = Directory.CreateTempSubdirectory("tactics-saves").FullName;
+        Engine.SetPersistentDataPath(saveFolder);
         Scenes.Register();
         Engine.Start(typeof(GameInit).Assembly);
         Engine.Frame();
@@ -36,28 +37,28 @@ public static class Program
         Entity hero = Level.level.selectedCharacter;
         Scenes.Find<ButtonHandler>("Canvas/ButtonHandler").Move();
         Engine.Frame();
-        List<Vector2> moveTiles = Tiles(Tilemap.TilemapObject.TilemapSprite.Move);
+        List<Vector2> moveTiles = Scenes.Tiles(Tilemap.TilemapObject.TilemapSprite.Move);
         Say(hero + " may move to " + moveTiles.Count + " tiles: " + string.Join(" ", moveTiles.Select(t => "(" + t.x + "," + t.y + ")")));
         Vector2 target = moveTiles.OrderByDescending(t => t.y).ThenBy(t => t.x).First();
-        ClickTile((int)target.x, (int)target.y);
-        RunWhile(() => Level.levelState == LevelController.CurrentlyWaitingFor.Moving, 10);
+        Scenes.ClickTile((int)target.x, (int)target.y);
+        Scenes.RunWhile(() => Level.levelState == LevelController.CurrentlyWaitingFor.Moving, 10);
         Say(hero + " walked to " + hero.transform.position + "; now it is " + Level.level.selectedCharacter + "'s turn (" + Level.levelState + ")");
 
         Entity enemy = Level.level.selectedCharacter;
-        RunWhile(() => Level.levelState != LevelController.CurrentlyWaitingFor.ButtonInput, 15);
+        Scenes.RunWhile(() => Level.levelState != LevelController.CurrentlyWaitingFor.ButtonInput, 15);
         Say("Enemy turn of " + enemy + " done: it stands at " + enemy.transform.position + " with mana " + enemy.currentMana);
         PrintEntities();
 
         hero = Level.level.selectedCharacter;
         Scenes.Find<ButtonHandler>("Canvas/ButtonHandler").Attack();
         Engine.Frame();
-        List<Vector2> targets = Tiles(Tilemap.TilemapObject.TilemapSprite.PossibleAttack);
+        List<Vector2> targets = Scenes.Tiles(Tilemap.TilemapObject.TilemapSprite.PossibleAttack);
         if (targets.Count > 0)
         {
             Entity victim = Level.level.validPositions.GetGridObject((int)targets[0].x, (int)targets[0].y).GetEntity();
-            ClickTile((int)targets[0].x, (int)targets[0].y);
+            Scenes.ClickTile((int)targets[0].x, (int)targets[0].y);
             Say(hero + " attacks " + victim + ": its health is now " + victim.currentHealth + ", " + hero + "'s mana " + hero.currentMana);
-            RunWhile(() => Level.levelState == LevelController.CurrentlyWaitingFor.Attacking, 10);
+            Scenes.RunWhile(() => Level.levelState == LevelController.CurrentlyWaitingFor.Attacking, 10);
         }
         else
         {
@@ -79,6 +80,7 @@ public static class Program
         Scenes.Click("Canvas/Quit");
         while (!Engine.quit) Engine.Frame();
         Say("Quit");
+        Directory.Delete(saveFolder, true);
     }
 
     private static void Say(string line)
@@ -92,27 +94,5 @@ public static class Program
         {
             Say("  " + e + " at " + e.transform.position + ", health " + e.currentHealth + "/" + e.maxHealth + ", mana " + e.currentMana + ", alive " + e.alive);
         }
-    }
-
-    private static List<Vector2> Tiles(Tilemap.TilemapObject.TilemapSprite look)
-    {
-        Grid<Tilemap.TilemapObject> grid = Level.level.tilemap.GetGrid();
-        List<Vector2> tiles = new List<Vector2>();
-        for (int x = 0; x < grid.GetWidth(); x++)
-            for (int y = 0; y < grid.GetHeight(); y++)
-                if (grid.GetGridObject(x, y).tempSprite == look) tiles.Add(new Vector2(x, y));
-        return tiles;
-    }
-
-    private static void ClickTile(int x, int y)
-    {
-        Scenes.PointAt(new Vector3(x * 2 + 1, 0, y * 2 + 1));
-        Engine.Press(KeyCode.Mouse0);
-        Engine.Frame();
-    }
-
-    private static void RunWhile(Func<bool> condition, float seconds)
-    {
-        for (float t = 0; t < seconds && condition(); t += 1f / 60) Engine.Frame();
     }
 }

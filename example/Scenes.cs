@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using RTS_Cam;
 using UnityEngine;
@@ -212,5 +213,30 @@ public static class Scenes
             Ui<Text>("playerNameText", window);
         }
         window.gameObject.AddComponent<CharacterWindow>().windowType = type;
+    }
+
+    /// <summary>The level's tiles whose own look is the given one, as (x, y).</summary>
+    public static List<Vector2> Tiles(Tilemap.TilemapObject.TilemapSprite look)
+    {
+        Grid<Tilemap.TilemapObject> grid = GameInit.gameController.levelController.level.tilemap.GetGrid();
+        List<Vector2> tiles = new List<Vector2>();
+        for (int x = 0; x < grid.GetWidth(); x++)
+            for (int y = 0; y < grid.GetHeight(); y++)
+                if (grid.GetGridObject(x, y).tempSprite == look) tiles.Add(new Vector2(x, y));
+        return tiles;
+    }
+
+    /// <summary>A left click on the centre of a tile of the level's 2-unit grid, and the frame that reads it.</summary>
+    public static void ClickTile(int x, int y)
+    {
+        PointAt(new Vector3(x * 2 + 1, 0, y * 2 + 1));
+        Engine.Press(KeyCode.Mouse0);
+        Engine.Frame();
+    }
+
+    /// <summary>Runs frames while the condition holds, for at most the given game seconds.</summary>
+    public static void RunWhile(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && condition(); t += 1f / 60) Engine.Frame();
     }
 }

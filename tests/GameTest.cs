@@ -31,4 +31,19 @@ public abstract class GameTest : IDisposable
         Engine.Start(typeof(GameInit).Assembly);
         Engine.Frame();
     }
+
+    /// <summary>Start, skip the teaser, New on slot 0, close the tutorial: the level at its first turn.</summary>
+    protected static LevelController EnterLevel()
+    {
+        StartGame();
+        Scenes.Click("Skip");
+        Engine.Frame();
+        Engine.Frame();
+        Scenes.Click("Canvas/Slot 0/New");
+        Engine.Frame();
+        Engine.Frame();
+        Scenes.Click("Canvas/Close");
+        Engine.Frame();
+        return GameInit.gameController.levelController;
+    }
 }
