@@ -143,7 +143,7 @@ public class GameHandler : MonoBehaviour
                         // Ensures there is an instantiated main character
                         if (savedIgneos != null)
                         {
-                            TransferEntityInformation(savedIgneos, tmp);
+                            tmp.ImportSaveData(savedIgneos);
                         }
                         else
                         {
@@ -166,7 +166,7 @@ public class GameHandler : MonoBehaviour
                         // Ensures there is an instantiated main character
                         if (savedVolta != null)
                         {
-                            TransferEntityInformation(savedVolta, tmp);
+                            tmp.ImportSaveData(savedVolta);
                         }
                         else
                         {
@@ -188,7 +188,7 @@ public class GameHandler : MonoBehaviour
                         // Ensures there is an instantiated main character
                         if (savedKadal != null)
                         {
-                            TransferEntityInformation(savedKadal, tmp);
+                            tmp.ImportSaveData(savedKadal);
                         }
                         else
                         {
@@ -210,7 +210,7 @@ public class GameHandler : MonoBehaviour
                         // Ensures there is an instantiated main character
                         if (savedTerbis != null)
                         {
-                            TransferEntityInformation(savedTerbis, tmp);
+                            tmp.ImportSaveData(savedTerbis);
                         }
                         else
                         {
@@ -232,7 +232,7 @@ public class GameHandler : MonoBehaviour
                         // each Minion object, in the order of the hierarchy.
                         if (savedMinions[lenMinionSave - 1] != null)
                         {
-                            TransferEntityInformation(savedMinions[lenMinionSave - 1], tmp);
+                            tmp.ImportSaveData(savedMinions[lenMinionSave - 1]);
                         }
                         else
                         {
@@ -270,7 +270,7 @@ public class GameHandler : MonoBehaviour
                     {
                         if (savedHenchman != null)
                         {
-                            TransferEntityInformation(savedHenchman, tmp);
+                            tmp.ImportSaveData(savedHenchman);
                         }
                         else
                         {
@@ -291,7 +291,7 @@ public class GameHandler : MonoBehaviour
                     {
                         if (savedExanimus != null)
                         {
-                            TransferEntityInformation(savedExanimus, tmp);
+                            tmp.ImportSaveData(savedExanimus);
                         }
                             
                         else

@@ -71,6 +71,14 @@ namespace UnityEngine
             buildScenes[name] = (buildIndex, fill);
         }
 
+        /// <summary>A GameObject kept out of every scene, to be cloned with Instantiate; it gets no calls.</summary>
+        public static GameObject Prefab(string name)
+        {
+            GameObject prefab = new GameObject(name);
+            prefab.sceneData = null;
+            return prefab;
+        }
+
         /// <summary>Sets the folder that Application.persistentDataPath names.</summary>
         public static void SetPersistentDataPath(string folder)
         {
@@ -217,7 +225,7 @@ namespace UnityEngine
                 if (t == typeof(string)) f.SetValue(target, "");
                 else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
-                else if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+                else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
                          && t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(target, Activator.CreateInstance(t));
             }
         }
