@@ -229,7 +229,13 @@ public static class Scenes
     /// <summary>A left click on the centre of a tile of the level's 2-unit grid, and the frame that reads it.</summary>
     public static void ClickTile(int x, int y)
     {
-        PointAt(new Vector3(x * 2 + 1, 0, y * 2 + 1));
+        ClickAt(new Vector3(x * 2 + 1, 0, y * 2 + 1));
+    }
+
+    /// <summary>A left click on a world point, and the frame that reads it.</summary>
+    public static void ClickAt(Vector3 world)
+    {
+        PointAt(world);
         Engine.Press(KeyCode.Mouse0);
         Engine.Frame();
     }

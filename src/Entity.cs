@@ -301,6 +301,8 @@ public class Entity : MonoBehaviour
     private void PerformAnimation()
     {
         twoDimensionalAnimationStateController animationController = GetComponent<twoDimensionalAnimationStateController>();
+        // Cleared so the death plays even if this entity's animations were stopped after its turn.
+        animationController.stopAnimation = false;
         animationController.characterMovement = false;
         animationController.animationRequired = AnimatorParameterMapping.ANIMATE.DIE;
     }
