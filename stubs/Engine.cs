@@ -60,6 +60,8 @@ namespace UnityEngine
             releaseAtFrameEnd.Clear();
             log.Clear();
             Time.timeScale = 1;
+            Application.targetFrameRate = -1;
+            QualitySettings.vSyncCount = 1;
             Time.deltaTime = 0;
             quit = false;
             frameCount = 0;

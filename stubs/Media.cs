@@ -30,8 +30,7 @@ namespace UnityEngine.Video
         /// <summary>Seconds of play, given by the scene.</summary>
         public double length;
 
-        public double time { get; private set; }
-
+        private double time;
         private bool ended;
 
         private void Update()

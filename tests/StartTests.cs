@@ -6,7 +6,7 @@ public class StartTests : GameTest
     [Fact]
     public void GameStartSetsUpControllerSavesAndLoadsTheTeaser()
     {
-        SaveSystem.settings = null;
+        SaveSystem.SaveSettings(new Settings { music = 0.3f });
         StartGame();
 
         Assert.Equal(0, QualitySettings.vSyncCount);
@@ -14,7 +14,7 @@ public class StartTests : GameTest
         Assert.Equal(0, GameInit.idGen.GenerateId());
         Assert.NotNull(GameInit.gameController);
         Assert.Equal(3, SaveSystem.gameStates.Length);
-        Assert.Equal(1f, SaveSystem.settings.music);
+        Assert.Equal(0.3f, SaveSystem.settings.music);
         Assert.Equal("GameTeaser", GameInit.gameController.GetCurrentScene().name);
         Assert.True(GameInit.gameController.GetCurrentScene().isLoaded);
     }
