@@ -24,16 +24,7 @@ public static class SaveSystem
         levelsData = new LevelData[SlotCount];
         for (int i = 0; i < SlotCount; i++)
         {
-            gameStates[i] = ReadOrNull<GameState>(GetPath("gamestate" + i));
-            if (gameStates[i] == null)
-            {
-                gameStates[i] = new GameState { gameStateIndex = i };
-            }
-            else
-            {
-                // FromJson skips the constructor and the private entity list is not stored.
-                gameStates[i].ResetEntityList();
-            }
+            gameStates[i] = ReadOrNull<GameState>(GetPath("gamestate" + i)) ?? new GameState { gameStateIndex = i };
 
             levelsData[i] = ReadOrNull<LevelData>(GetPath("leveldata" + i)) ?? new LevelData();
         }

@@ -37,9 +37,9 @@ namespace UnityEngine
 
         private static Object Load(string path, Type type)
         {
-            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
             string key = path + "|" + type.Name;
             if (loaded.TryGetValue(key, out Object asset)) return asset;
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
             if (File.Exists(file + ".png")) asset = type == typeof(Sprite) ? new Sprite() : new Texture2D();
             else if (File.Exists(file + ".wav")) asset = new AudioClip();
             else return null;
