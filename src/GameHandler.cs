@@ -446,6 +446,16 @@ public class GameHandler : MonoBehaviour
             gameRotation.Insert(gameRotation.Count - 1, exanimus);
         }
 
+        // A started level takes back its saved turn order, each entry matched by id to its entity
+        if (levelAlreadyStarted)
+        {
+            gameRotation = new List<Entity>();
+            foreach (EntitySaveObject savedEntity in _gC.LoadGameRotation())
+            {
+                gameRotation.Add(entities.Find(o => o.GetComponent<Entity>().id == savedEntity.id).GetComponent<Entity>());
+            }
+        }
+
         _gC.SetGameRotation(gameRotation);
 
         // Updates the gameController character rotation

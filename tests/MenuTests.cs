@@ -101,6 +101,7 @@ public class MenuTests : GameTest
         Vector3 position = hero.transform.position;
         int health = hero.currentHealth;
         List<string> order = Gc.GetCharacterRotation().Select(e => e.name).ToList();
+        List<int> turns = Gc.GetGameRotation().Select(e => e.id).ToList();
         Handler.SaveGame();
 
         Engine.Reset();
@@ -120,6 +121,10 @@ public class MenuTests : GameTest
         Assert.Equal(health, loaded.currentHealth);
         Assert.Equal(position, loaded.transform.position);
         Assert.Equal(order, Gc.GetCharacterRotation().Select(e => e.name));
+        Assert.Equal(turns, Gc.GetGameRotation().Select(e => e.id));
+        Assert.Equal(turns[0], Gc.levelController.level.selectedCharacter.id);
+        Assert.True(Scenes.Find<Entity>("Level 1/Entities/Minion 1").isEnemy);
+        Assert.Equal(hero.maxMoveDistance, loaded.maxMoveDistance);
     }
 
     [Fact]
