@@ -34,10 +34,12 @@ public static class Scenes
         Engine.RegisterScene("Quaberex test", 9, () => new GameObject("Quaberex test"));
     }
 
-    /// <summary>Sets a field, private [SerializeField] ones too, as the scene file would.</summary>
+    /// <summary>Sets a public or [SerializeField] field, as the scene file would; another field throws.</summary>
     public static void Set(object target, string field, object value)
     {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        FieldInfo info = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        if (!info.IsPublic && !info.IsDefined(typeof(SerializeField))) throw new ArgumentException(field + " is not serialized");
+        info.SetValue(target, value);
     }
 
     public static Transform Obj(string name, Transform parent)

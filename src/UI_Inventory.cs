@@ -6,9 +6,9 @@ public class UI_Inventory : MonoBehaviour
     public int inventorySize = 2;
 
     /// <summary>
-    /// The list starts empty, so GetSlotByIndex throws until items are added.
+    /// The slots' items, given by the scene.
     /// </summary>
-    private List<Entity.Item> _slotList = new List<Entity.Item>();
+    [SerializeField] private List<Entity.Item> _slotList = new List<Entity.Item>();
 
     // Start is called before the first frame update
     void Start()

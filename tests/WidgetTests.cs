@@ -359,6 +359,7 @@ public class WidgetTests : GameTest
     {
         UI_Inventory inventory = new GameObject("Inventory").AddComponent<UI_Inventory>();
         Scenes.Set(inventory, "_slotList", new List<Entity.Item> { Entity.Item.HERB, Entity.Item.BROKEN_FLASK });
+        Assert.Equal(Entity.Item.HERB, inventory.GetSlotByIndex(0));
         Assert.Equal(Entity.Item.BROKEN_FLASK, inventory.GetSlotByIndex(1));
         Assert.Throws<ArgumentOutOfRangeException>(() => inventory.GetSlotByIndex(2));
     }
