@@ -77,14 +77,19 @@ public class CharacterStats : MonoBehaviour
             }
             else if(this.currentXP >= this.maxXP)
             {
-                // One gain can raise several levels. With maxXP 10 and 25 XP gained from 0:
-                // 25-10=15 at level+1 with max 15, then 0 at level+2 with max 20. This loop does
-                // not stop at maxLevel.
-                while (this.currentXP >= this.maxXP)
+                // One gain can raise several levels, up to maxLevel. With maxXP 10 and 25 XP gained
+                // from 0: 25-10=15 at level+1 with max 15, then 0 at level+2 with max 20.
+                while (this.currentXP >= this.maxXP && this.currentLevel < this.maxLevel)
                 {
                     this.currentXP -= this.maxXP;
                     this.currentLevel += 1;
                     this.maxXP = this.CalculateNewMaxXP();
+                }
+
+                // XP left at maxLevel is capped at maxXP.
+                if (this.currentXP >= this.maxXP)
+                {
+                    this.currentXP = this.maxXP;
                 }
             }
 

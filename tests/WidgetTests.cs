@@ -223,9 +223,10 @@ public class WidgetTests : GameTest
         s.AffectExperience(0);
         s.AffectExperience(-3);
         Assert.Equal((3, 9, 20), (s.currentLevel, s.currentXP, s.maxXP));
-        s.currentLevel = s.maxLevel;
+        s.AffectExperience(1000);
+        Assert.Equal((10, 55, 55), (s.currentLevel, s.currentXP, s.maxXP));
         s.AffectExperience(100);
-        Assert.Equal((10, 20, 20), (s.currentLevel, s.currentXP, s.maxXP));
+        Assert.Equal((10, 55, 55), (s.currentLevel, s.currentXP, s.maxXP));
     }
 
     [Fact]
