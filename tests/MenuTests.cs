@@ -137,6 +137,7 @@ public class MenuTests : GameTest
         Engine.Frame();
         Assert.Equal("ConfirmDelete", Gc.GetCurrentScene().name);
         Assert.True(Loaded("ConfirmDelete"));
+        Scenes.Find<Button>("Canvas/Menu").interactable = false;
 
         Scenes.Click("Canvas/Yes");
         Engine.Frame();
