@@ -31,7 +31,7 @@ public class CharacterController : MonoBehaviour
         //basic speed
         if (Mathf.Abs(Input.GetAxis("Vertical")) > 0.1f)
         {
-            transform.position += new Vector3(0, 0, Input.GetAxis("Vertical") * Speed * deltaTime);
+            transform.position += transform.forward * (Input.GetAxis("Vertical") * Speed * deltaTime);
         }
 
         //rotation towards left or right

@@ -234,7 +234,7 @@ public class EntityMovementAnimationController : MonoBehaviour
         }
 
         // Reset speedX if not pressed and not zero inital
-        if (!walkLeftPressed && !walkRightPressed && speedX != 0 && speedX > -0.5f && speedX < 0.05f)
+        if (!walkLeftPressed && !walkRightPressed && speedX != 0 && speedX > -0.5f && speedX < 0.5f)
         {
             speedX = 0f;
         }
@@ -257,6 +257,19 @@ public class EntityMovementAnimationController : MonoBehaviour
         {
             speedZ = -currentMaxSpeed;
         }
+        // the same rules for walkRightPressed and walkLeftPressed, on speedX
+        if (walkRightPressed && runPressed && speedX > currentMaxSpeed)
+            speedX = currentMaxSpeed;
+        else if ((walkRightPressed && speedX > currentMaxSpeed))
+            speedX -= Time.deltaTime * deceleration;
+        else if ((walkRightPressed && speedX < currentMaxSpeed) && speedX > (currentMaxSpeed - 0.05f))
+            speedX = currentMaxSpeed;
+        if (walkLeftPressed && runPressed && speedX < -currentMaxSpeed)
+            speedX = -currentMaxSpeed;
+        else if ((walkLeftPressed && speedX < -currentMaxSpeed))
+            speedX += Time.deltaTime * deceleration;
+        else if ((walkLeftPressed && speedX > -currentMaxSpeed) && speedX < (-currentMaxSpeed + 0.05f))
+            speedX = -currentMaxSpeed;
     }
 
 }

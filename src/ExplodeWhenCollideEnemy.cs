@@ -38,7 +38,7 @@ public class ExplodeWhenCollideEnemy : MonoBehaviour
             }
 
             //instanziating Explosion here, to give qudPuck the oppurtunity to have an AudioSource mp3 file asigned. Otherwise the AudioSource would be muted and wouldnt play the mp3.mp3flac
-            GameObject explosion = Instantiate(exp, new Vector3(transform.position.x, transform.position.y * 2, transform.position.z), transform.rotation);
+            GameObject explosion = Instantiate(exp, transform.position, transform.rotation);
 
             // Uniform scale from radius, e.g. radius 3 gives (3, 3, 3).
             explosion.transform.localScale = new Vector3(radius, radius, radius); // ExplosionPrefab shuffles the vectors around instead of just modfiying scale.

@@ -43,8 +43,13 @@ public class GameHandler : MonoBehaviour
     {
         Init();
         // The subscription is added after the first Init, and the handler runs Init again only for
-        // the scene with build index 1. It is never unsubscribed.
+        // the scene with build index 1. It is removed when the handler is destroyed.
         SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    public void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
     }
 
     public void OnSceneLoaded(Scene scene, LoadSceneMode mode)
@@ -243,8 +248,8 @@ public class GameHandler : MonoBehaviour
                     // If the level was completed before, no minions need to exist anymore and the current object is deactivated
                     else if (levelAlreadyStarted && lenMinionSave <= 0)
                     {
-                        // This minion is still added to the minions list below, although its
-                        // object is inactive.
+                        // This minion is still added to the minions list below, which only the turn
+                        // order of a new level reads; the entity list leaves it out.
                         entities[i].gameObject.SetActive(false);
                     }
                     // If the level need a new instantiation of the minion, it is instantiated here
@@ -311,6 +316,7 @@ public class GameHandler : MonoBehaviour
                     throw new System.Exception("Game object in the Entities folder is not tagged as an Entity of a certain type");
             }
         }
+        entities.RemoveAll(o => !o.activeSelf);
 
         // Loop to transform the current Entity rotations to their corresponding updated or reset values
         // and to set the entities into the gameController entity lists

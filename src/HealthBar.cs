@@ -51,7 +51,7 @@ public class HealthBar : MonoBehaviour
     private void LateUpdate()
     {
         transform.LookAt(Camera.main.transform);
-        // Faces the camera while zeroing yaw, which keeps the bar upright.
-        transform.eulerAngles = new Vector3(transform.eulerAngles.x, 0, transform.eulerAngles.z);
+        // Faces the camera while zeroing roll, which keeps the bar upright.
+        transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, 0);
     }
 }

@@ -52,11 +52,11 @@ public class PauseMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// This does not restore timeScale, so a scene loaded from the pause menu starts frozen unless
-    /// something else resets it.
+    /// Restores timeScale, so a scene loaded from the pause menu does not start frozen.
     /// </summary>
     public void loadMenu()
     {
+        Time.timeScale = 1f;
         Debug.Log("Menu loaded");
         SceneManager.LoadScene("Quaberex test");
     }

@@ -58,6 +58,8 @@ public class SkinnedMeshToMesh : MonoBehaviour
 
             Vector3[] vertices = mesh.vertices;
 
+            Destroy(mesh);
+
             Mesh vertexMesh = new Mesh();
 
             // Only vertex positions are copied, so the graph receives a point set without
@@ -68,6 +70,9 @@ public class SkinnedMeshToMesh : MonoBehaviour
 
             // Refreshes every refreshRate seconds; the loop stops once the object is deactivated.
             yield return new WaitForSeconds(refreshRate);
+
+            // Released before the next refresh hands the graph a new mesh.
+            Destroy(vertexMesh);
 
         }
 

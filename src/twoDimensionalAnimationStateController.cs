@@ -301,7 +301,7 @@ public class twoDimensionalAnimationStateController: MonoBehaviour
             speedZ = 0;
         }
 
-        if (!leftPressed && !rightPressed && speedX != 0 && speedX > -0.5f && speedX < 0.05f)
+        if (!leftPressed && !rightPressed && speedX != 0 && speedX > -0.5f && speedX < 0.5f)
         {
             speedX = 0;
         }

@@ -239,7 +239,11 @@ namespace UnityEngine
             {
                 foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
                 go.transform.parentTransform?.children.Remove(go.transform);
-                foreach (Component c in go.components) c.destroyed = true;
+                foreach (Component c in go.components)
+                {
+                    if (c is Behaviour b && b.awoken) Call(b, "OnDestroy");
+                    c.destroyed = true;
+                }
                 objects.Remove(go);
                 behaviours.RemoveAll(b => b.gameObject == go);
             }
@@ -247,7 +251,11 @@ namespace UnityEngine
             {
                 if (c is Transform) return;
                 c.gameObject.components.Remove(c);
-                if (c is Behaviour b) behaviours.Remove(b);
+                if (c is Behaviour b)
+                {
+                    if (b.awoken) Call(b, "OnDestroy");
+                    behaviours.Remove(b);
+                }
             }
             obj.destroyed = true;
         }

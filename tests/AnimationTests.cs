@@ -57,6 +57,12 @@ public class AnimationTests : GameTest
         Assert.InRange(animator.GetFloat(Hash("SpeedZ")), 0.6f, 1.9f);
         Engine.Run(1);
         Assert.Equal(2f, animator.GetFloat(Hash("SpeedZ")));
+        controller.movementRequired = AnimatorParameterMapping.MOVEMENT.RUN_RIGHT;
+        Engine.Run(1.2f);
+        Assert.Equal(2f, animator.GetFloat(Hash("SpeedX")));
+        controller.movementRequired = AnimatorParameterMapping.MOVEMENT.WALK_RIGHT;
+        Engine.Run(1.2f);
+        Assert.InRange(animator.GetFloat(Hash("SpeedX")), 0.46f, 0.5f);
 
         controller.characterMovement = false;
         controller.animationRequired = AnimatorParameterMapping.ANIMATE.ATTACK;
@@ -168,7 +174,7 @@ public class AnimationTests : GameTest
         Assert.InRange(fill.fillAmount, 0.55f, 0.95f);
         Engine.Run(0.2f);
         Assert.Equal(0.5f, fill.fillAmount);
-        Assert.Equal(0, bar.eulerAngles.y, 3);
+        Assert.Equal(45, bar.eulerAngles.y, 3);
         Assert.NotEqual(0, bar.eulerAngles.x, 3);
 
         entity.currentHealth = 0;

@@ -56,6 +56,20 @@ public class LevelTests : GameTest
         Assert.Equal(new[] { Heroes[0], Turns[1], Heroes[1], Turns[3], Heroes[2], Heroes[3], Turns[6] }, Turns);
         Assert.Equal(new[] { "Minion", "Minion", "Henchman" }, new[] { Turns[1].tag, Turns[3].tag, Turns[6].tag });
         Assert.True(SaveSystem.gameStates[0].levelStarted);
+
+        // The level loaded again with its saved minions gone: they stay out of play and of the save
+        Buttons.SaveGame();
+        GameState saved = SaveSystem.gameStates[0];
+        saved.savedEntities = saved.savedEntities.Where(e => e.type != Entity.EntityType.Minion).ToArray();
+        saved.gameRotation = saved.gameRotation.Where(e => e.type != Entity.EntityType.Minion).ToArray();
+        Buttons.StartPlaying(0);
+        Engine.Frame();
+        Engine.Frame();
+        Assert.DoesNotContain(Engine.log, line => line.Contains("GameHandler.OnSceneLoaded"));
+        Assert.Null(GameObject.Find("Level 1/Entities/Minion 1"));
+        Assert.DoesNotContain(Turns, e => e.tag == "Minion");
+        Buttons.SaveGame();
+        Assert.Equal(5, saved.savedEntities.Length);
     }
 
     [Fact]

@@ -270,8 +270,11 @@ public class MenuTests : GameTest
         Assert.False(ui.activeSelf);
         Assert.Equal(1f, Time.timeScale);
 
+        Engine.Press(KeyCode.Escape);
+        Engine.Frame();
         pause.loadMenu();
         Engine.Frame();
         Assert.True(Loaded("Quaberex test"));
+        Assert.Equal(1f, Time.timeScale);
     }
 }

@@ -134,6 +134,11 @@ public class WidgetTests : GameTest
         Near(Quaternion.Euler(0, 90, 0), player.transform.rotation);
         Near(Quaternion.Euler(0, 90, 0), carried.transform.rotation);
         Near(new Vector3(-4, 3, 3), carried.transform.position);
+        Engine.SetAxis("Horizontal", 0);
+        Engine.SetAxis("Vertical", 1);
+        Engine.Run(2);
+        Near(new Vector3(3, 0, 3), player.transform.position);
+        Engine.SetAxis("Vertical", 0);
 
         Engine.SetMousePosition(new Vector3(100, 100, 0));
         Engine.Press(KeyCode.Mouse2, true);
@@ -330,12 +335,14 @@ public class WidgetTests : GameTest
         copier.refreshRate = 0.5f;
 
         Engine.Frame();
-        Assert.Equal(first, vfx.GetMesh("Mesh").vertices);
+        Mesh firstMesh = vfx.GetMesh("Mesh");
+        Assert.Equal(first, firstMesh.vertices);
         skin.sharedMesh.vertices = second;
         Engine.Run(0.4f);
         Assert.Equal(first, vfx.GetMesh("Mesh").vertices);
         Engine.Run(0.2f);
         Assert.Equal(second, vfx.GetMesh("Mesh").vertices);
+        Assert.True(firstMesh == null);
         o.SetActive(false);
         skin.sharedMesh.vertices = first;
         Engine.Run(1);
