@@ -23,7 +23,7 @@ public class AssetPaths : MonoBehaviour
         public static string VOLTA_GETTING_HIT     = soundMainPath + "";
         public static string ROCK_BALL             = soundMainPath + "ShootingSound/cannon_02";
         public static string TERBIS_DYING          = soundMainPath + "CharacterSounds/Male_Dying3";
-        public static string TEBRIS_GETTING_HIT    = soundMainPath + "CharacterSounds/Male_Hit";
+        public static string TERBIS_GETTING_HIT    = soundMainPath + "CharacterSounds/Male_Hit";
         public static string WATER_BALL            = soundMainPath +  "";
         public static string KADAL_DYING           = soundMainPath + "CharacterSounds/Dying-Voices-FEMALE-RPG/DEATH -- I guess i failed repeat";
         public static string KADAL_GETTING_HIT     = soundMainPath + "";

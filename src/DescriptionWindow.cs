@@ -76,12 +76,12 @@ public class DescriptionWindow : MonoBehaviour
          
             // The checks run in order and the later ones win, so a button tag overrides an entity
             // description on the same collider.
-            if (hit.collider.TryGetComponent<Entity>(out Entity unittelMetallic))
+            if (hit.collider.TryGetComponent<Entity>(out Entity entity))
             {
-                description = unittelMetallic.type.ToString()
-                    + " " + unittelMetallic.description
-                    +"\nCurrent Health: " + unittelMetallic.currentHealth.ToString()
-                    + "      Attack Damage: " + unittelMetallic.normalAttack.ToString();
+                description = entity.type.ToString()
+                    + " " + entity.description
+                    +"\nCurrent Health: " + entity.currentHealth.ToString()
+                    + "      Attack Damage: " + entity.normalAttack.ToString();
             }
             if (hit.collider.CompareTag("AttackButton"))
             {

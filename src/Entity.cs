@@ -233,8 +233,8 @@ public class Entity : MonoBehaviour
     /// </summary>
     public void ResetPosition()
     {
-        Transform position = this.gameObject.GetComponent<Transform>();
-        position.SetPositionAndRotation(this.GetPosition(), position.rotation);
+        Transform entityTransform = this.gameObject.GetComponent<Transform>();
+        entityTransform.SetPositionAndRotation(this.GetPosition(), entityTransform.rotation);
     }
 
     public Vector3 GetPosition()
@@ -262,9 +262,9 @@ public class Entity : MonoBehaviour
     /// </summary>
     public void ResetRotation()
     {
-        Transform rotation = this.gameObject.GetComponent<Transform>();
-        Vector3 radianAngles = rotation.rotation.eulerAngles;
-        rotation.SetPositionAndRotation(rotation.position, Quaternion.Euler(new Vector3(radianAngles.x, this.rotationY, radianAngles.z)));
+        Transform entityTransform = this.gameObject.GetComponent<Transform>();
+        Vector3 eulerAngles = entityTransform.rotation.eulerAngles;
+        entityTransform.SetPositionAndRotation(entityTransform.position, Quaternion.Euler(new Vector3(eulerAngles.x, this.rotationY, eulerAngles.z)));
     }
 
     public EntitySaveObject CreateSaveObject()

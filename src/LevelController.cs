@@ -196,7 +196,6 @@ public class LevelController : MonoBehaviour
     /// </summary>
     IEnumerator IsAttacking()
     {
-        Entity.EntityType type = level.selectedCharacter.type;
         if (level.selectedCharacter.GetComponent<EntityMovementAnimationController>().attackSlot == AnimatorParameterMapping.ATTACK_SLOTS.SLOT_TWO){
             yield return new WaitForSeconds(1.5f); }
         else{
@@ -574,21 +573,21 @@ public class LevelController : MonoBehaviour
         int y_save = 0;
 
         // choose the reachable tile closest to the target character
-        for (int dis = x - maxMoveDistance; dis <= x + maxMoveDistance; dis++)
+        for (int i = x - maxMoveDistance; i <= x + maxMoveDistance; i++)
         {
-            for (int d = y - maxMoveDistance; d <= y + maxMoveDistance; d++)
+            for (int j = y - maxMoveDistance; j <= y + maxMoveDistance; j++)
             {
                 // Only tiles flagged by UpdateValidMovePositions(true) are considered, so occupied
                 // tiles are never chosen.
-                if (pathfinding.IsWalkable(dis, d) && validPositions.GetGridObject(dis, d).GetIsValidMovePosition())
+                if (pathfinding.IsWalkable(i, j) && validPositions.GetGridObject(i, j).GetIsValidMovePosition())
                 {
-                    pathfinding.FindPath(dis, d, a, b, out path_temp, out pathLength_temp);
+                    pathfinding.FindPath(i, j, a, b, out path_temp, out pathLength_temp);
                     if (pathLength_temp < distance)
                     {
                         foundAPath = true;
                         distance = pathLength_temp;
-                        x_save = dis;
-                        y_save = d;
+                        x_save = i;
+                        y_save = j;
                     }
                 }
             }

@@ -64,7 +64,7 @@ public class PlayerMovement : MonoBehaviour
     private void Clicked()
     {
         Ray clickRay = Camera.main.ScreenPointToRay(Input.mousePosition);
-        RaycastHit hit = new RaycastHit();
+        RaycastHit hit;
         
         if (Physics.Raycast(clickRay, out hit))
         {
@@ -125,15 +125,15 @@ public class PlayerMovement : MonoBehaviour
     /// </summary>
     private void calculateOrigins()
     {
-        Vector2 vEns;
+        Vector2 perpendicular;
 
         if (normal.x == 0)
         {
-            vEns = new Vector2(0.5f, 0);
+            perpendicular = new Vector2(0.5f, 0);
         }
         else if (normal.z == 0)
         {
-            vEns = new Vector2(0, 0.5f);
+            perpendicular = new Vector2(0, 0.5f);
         }
         else
         {
@@ -142,12 +142,12 @@ public class PlayerMovement : MonoBehaviour
             float xR = -(normal.z / normal.x);
             float zR = (-(normal.x / normal.z) * xR);
 
-            vEns = new Vector2(xR, zR).normalized / 2.0f;
+            perpendicular = new Vector2(xR, zR).normalized / 2.0f;
         }
 
-        Vector3 Erg = new Vector3(vEns.x, 0, vEns.y);
+        Vector3 sideOffset = new Vector3(perpendicular.x, 0, perpendicular.y);
 
-        originR = startPosition + Erg;
-        originL = startPosition - Erg;
+        originR = startPosition + sideOffset;
+        originL = startPosition - sideOffset;
     }
 }
