@@ -13,7 +13,7 @@ public class AttackObject : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        start = this.transform.position + new Vector3(0, 0, 0);
+        start = this.transform.position;
     }
 
     // Update is called once per frame

@@ -206,7 +206,7 @@ public class ButtonHandler : MonoBehaviour
     {
         // Relies on the enum order: every state declared up to and including AttackInput compares as
         // less or equal.
-        if (_gC.levelController.levelState <= LevelController.CurrentlyWaitingFor.AttackInput) // player cingects to skills only inside the levelController states from NoInput until Attack
+        if (_gC.levelController.levelState <= LevelController.CurrentlyWaitingFor.AttackInput) // player connects to skills only inside the levelController states from NoInput until Attack
         {
             _gC.levelController.SwitchToMode(LevelController.CurrentlyWaitingFor.Rotate);
         }
@@ -214,7 +214,7 @@ public class ButtonHandler : MonoBehaviour
 
     public void Move()
     {
-        if (_gC.levelController.levelState <= LevelController.CurrentlyWaitingFor.AttackInput) // player cingects to skills only inside the levelController states from NoInput until Attack
+        if (_gC.levelController.levelState <= LevelController.CurrentlyWaitingFor.AttackInput) // player connects to skills only inside the levelController states from NoInput until Attack
         {
             _gC.levelController.SwitchToMode(LevelController.CurrentlyWaitingFor.MoveInput);
             _gC.levelController.visualReset = true; // resets grass

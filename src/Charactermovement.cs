@@ -22,7 +22,7 @@ public class Charactermovement : MonoBehaviour
     private void Clicked()
     {
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-        RaycastHit hitInfo = new RaycastHit();
+        RaycastHit hitInfo;
         if (Physics.Raycast(ray, out hitInfo))
         {
             Debug.Log(hitInfo.point);
@@ -33,7 +33,7 @@ public class Charactermovement : MonoBehaviour
             float z = (float)System.Math.Round(hitInfo.point.z / 2, 0, System.MidpointRounding.AwayFromZero) * 2;
             Debug.Log(x.ToString() + ", " + y.ToString() + ", " + z.ToString());
             // Quaternion (0,0,-1,0) is a 180° turn about z.
-            base.gameObject.GetComponent<Transform>().transform.SetPositionAndRotation(new Vector3(x, y, z), new Quaternion(0, 0, -1, 0));
+            transform.SetPositionAndRotation(new Vector3(x, y, z), new Quaternion(0, 0, -1, 0));
         }
     }
 }

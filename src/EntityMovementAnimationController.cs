@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -59,7 +58,6 @@ public class EntityMovementAnimationController : MonoBehaviour
     void SetAnimatorParameters()
     {
         this.animator = this.GetComponent<Animator>();
-        String animatorObject = this.animator.gameObject.name;
 
         this.SpeedXHash = Animator.StringToHash(AnimatorParameterMapping.LOCOMOTION_X);
         this.SpeedZHash = Animator.StringToHash(AnimatorParameterMapping.LOCOMOTION_Z);

@@ -9,14 +9,14 @@ public class NewLoadDeleteInteractability : MonoBehaviour
 
     void Update()
     {
-        if (gameObject.CompareTag("NewButton"))
+        if (gameObject.CompareTag(Tags.NEW_BUTTON))
         {
             // Checked every frame so the slot buttons follow saves and deletes; gameStateNumber
             // must be a valid index into SaveSystem.gameStates.
             button.interactable = !SaveSystem.gameStates[gameStateNumber].gameStateInitialized;
         }
 
-        else if (gameObject.CompareTag("LoadButton") || gameObject.CompareTag("DeleteButton"))
+        else if (gameObject.CompareTag(Tags.LOAD_BUTTON) || gameObject.CompareTag(Tags.DELETE_BUTTON))
         {
             button.interactable = SaveSystem.gameStates[gameStateNumber].gameStateInitialized;
         }

@@ -23,7 +23,7 @@ public class UI_Bar : MonoBehaviour
         // the fraction NaN or infinite.
         _barMaxValue = this.connectedCharacter.GetComponent<CharacterStats>().GetMaxValue(this.barType);
         _barCurrentValue = this.connectedCharacter.GetComponent<CharacterStats>().GetCurrentValue(this.barType);
-        _barCurrentValuePercentage = (float)_barCurrentValue / (float)_barMaxValue;
+        _barCurrentValuePercentage = (float)_barCurrentValue / _barMaxValue;
         this.connectedCharacter.GetComponent<CharacterStats>().BarAddToFittingCollection(this.gameObject, this.barType);
         this._characterCheck = this.connectedCharacter.GetComponent<CharacterStats>().GetInstanceID();
         this._oldConnectedCharacter = this.connectedCharacter;
@@ -62,7 +62,7 @@ public class UI_Bar : MonoBehaviour
     {
         _barCurrentValue = this.connectedCharacter.GetComponent<CharacterStats>().GetCurrentValue(this.barType);
         _barMaxValue = this.connectedCharacter.GetComponent<CharacterStats>().GetMaxValue(this.barType);
-        _barCurrentValuePercentage = (float)_barCurrentValue / (float)_barMaxValue;
+        _barCurrentValuePercentage = (float)_barCurrentValue / _barMaxValue;
     }
 
     public Color BarColor(EnumScript.StatType type)

@@ -187,7 +187,7 @@ public class twoDimensionalAnimationStateController: MonoBehaviour
             attackSlot = AnimatorParameterMapping.ATTACK_SLOTS.SLOT_ONE;
     }
 
-    //DEsactivated checkinput
+    //Deactivated checkinput
     private void CheckInput()
     {
         bool forwardPressed = Input.GetKey(InputKeyMapping.FORWARD);
